@@ -125,8 +125,8 @@ namespace GraphicFontTest
 						if (raisesException)
 						{
 							numIssues++;
-							string st = string.Format("{0,3} {1,30} - Font's registration is incomplete or corrupted.",
-								numIssues, font.Name);
+							string st = string.Format("{0,3} {1,30} {2} - Font's registration is incomplete or corrupted.",
+								numIssues, font.Name, FontCharacteristics(graphics, font));
 							Console.WriteLine(st);
 						}
 					}
