@@ -47,7 +47,7 @@ namespace GraphicFontTest.Tests
 			}
 
 			var text = output.ToString();
-			Assert.Contains(Environment.NewLine + Environment.NewLine + "0 Fonts have issues.", text);
+			Assert.StartsWith(Environment.NewLine + "0 Fonts have issues." + Environment.NewLine, text);
 			Assert.Contains("Execution time: ", text);
 			Assert.EndsWith("Press Enter to quit.  ", text);
 		}
