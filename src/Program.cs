@@ -10,16 +10,18 @@ namespace GraphicFontTest
 		{
 			char[] chars = new char[] { 'i', 'a', 'Z', '%', '#', 'a', 'B', 'l', 'm', ',', '.' };
 			// Font size 12 is in the default unit, points.
-			var f = new Font(FontFamily, 12);
-			var charWidth = graphics.MeasureString("I", f).Width;
+			using (var f = new Font(FontFamily, 12))
+			{
+				var charWidth = graphics.MeasureString("I", f).Width;
 
-			var law = chars.All(delegate (char c) {
-				// Fixed pitch means every sample string measures within 0.0000001 of the width of
-				// "I"; a single differing character makes the whole check false.
-				return Math.Abs(graphics.MeasureString(c.ToString(System.Globalization.CultureInfo.InvariantCulture), f).Width - (charWidth)) < 0.0000001;
-			});
+				var law = chars.All(delegate (char c) {
+					// Fixed pitch means every sample string measures within 0.0000001 of the width of
+					// "I"; a single differing character makes the whole check false.
+					return Math.Abs(graphics.MeasureString(c.ToString(System.Globalization.CultureInfo.InvariantCulture), f).Width - (charWidth)) < 0.0000001;
+				});
 
-			return law;
+				return law;
+			}
 		}
 		private static bool RaisesException(Graphics graphics, FontFamily fontFamily)
 		{
