@@ -6,21 +6,19 @@ namespace GraphicFontTest
 {
 	class Program
 	{
-		private static bool CheckIfFixed(Graphics graphics, FontFamily FontFamily)
+		private static bool CheckIfFixed(Graphics graphics, FontFamily fontFamily)
 		{
 			char[] chars = new char[] { 'i', 'a', 'Z', '%', '#', 'a', 'B', 'l', 'm', ',', '.' };
 			// Font size 12 is in the default unit, points.
-			using (var f = new Font(FontFamily, 12))
+			using (var f = new Font(fontFamily, 12))
 			{
 				var charWidth = graphics.MeasureString("I", f).Width;
 
-				var law = chars.All(delegate (char c) {
+				return chars.All(delegate (char c) {
 					// Fixed pitch means every sample string measures within 0.0000001 of the width of
 					// "I"; a single differing character makes the whole check false.
 					return Math.Abs(graphics.MeasureString(c.ToString(System.Globalization.CultureInfo.InvariantCulture), f).Width - (charWidth)) < 0.0000001;
 				});
-
-				return law;
 			}
 		}
 		private static bool RaisesException(Graphics graphics, FontFamily fontFamily)
