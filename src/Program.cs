@@ -100,10 +100,8 @@ namespace GraphicFontTest
 			}
 			catch (ArgumentException) { isfixed_flag = false; }
 			// Each flag is right-aligned in five columns, so "True" and "False" line up.
-			var st = string.Format("{0,5} {1,5} {2,5} {3,5} {4,5}",
+			return string.Format("{0,5} {1,5} {2,5} {3,5} {4,5}",
 				bold_flag, regular_flag, strikeout_flag, italic_flag, isfixed_flag);
-
-			return st;
 		}
 		static void Main(string[] args)
 		{
