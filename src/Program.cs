@@ -106,7 +106,7 @@ namespace GraphicFontTest
 		static void Main(string[] args)
 		{
 			var collection = new System.Drawing.Text.InstalledFontCollection();
-			var fonts = collection.Families;
+			var fontFamilies = collection.Families;
 			// The bitmap only supplies a Graphics context for measuring; nothing is drawn on it.
 			var img = new Bitmap(100, 100);
 			int numIssues = 0;
@@ -117,15 +117,13 @@ namespace GraphicFontTest
 				// counted before it are still reported.
 				try
 				{
-					foreach (var font in fonts)
+					foreach (var fontFamily in fontFamilies)
 					{
-						bool raisesException = RaisesException(graphics, font);
-						if (raisesException)
+						if (RaisesException(graphics, fontFamily))
 						{
 							numIssues++;
-							string st = string.Format("{0,3} {1,30} {2} - Font's registration is incomplete or corrupted.",
-								numIssues, font.Name, FontCharacteristics(graphics, font));
-							Console.WriteLine(st);
+							Console.WriteLine("{0,3} {1,30} {2} - Font's registration is incomplete or corrupted.",
+								numIssues, fontFamily.Name, FontCharacteristics(graphics, fontFamily));
 						}
 					}
 				}
